@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class ParticleNoTimeScale : MonoBehaviour 
+{
+    private ParticleSystem particle;
+    private ParticleSystemRenderer psRenderer;
+
+    void Awake()
+    {
+        particle = GetComponent<ParticleSystem>() as ParticleSystem;
+        psRenderer = GetComponent<ParticleSystemRenderer>() as ParticleSystemRenderer;        
+        psRenderer.sortingOrder = 1;
+    }
+    /// <summary>
+    /// While timeScale is near zero, steps the particles by unscaled time so they keep animating
+    /// during the pause.
+    /// </summary>
+    void Update ()
+    {
+        if (Time.timeScale < 0.01f)
+            particle.Simulate(Time.unscaledDeltaTime, true, false);
+    }
+}
