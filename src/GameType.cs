@@ -1,0 +1,6 @@
+public enum GameType
+{
+    CollectedItem,
+    LimitedFuel,
+    Checkpoints
+}
