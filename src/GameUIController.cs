@@ -9,7 +9,7 @@ public class GameUIController : MonoBehaviour
     public UILabel gearLabel;
     public UILabel distanceLabel;
     public Transform speedometerSprite;
-    public Vector2 speedometerAngles = new Vector2(-132, 132);
+    public Vector2 speedometerAngles = new Vector2(132, -132);
 
     private Vector3 speedometerRotation;
     public float nStep = 0.5f;
@@ -20,9 +20,17 @@ public class GameUIController : MonoBehaviour
         speedometerRotation = new Vector3(0, 0, speedometerAngles.x);
     }
 
-    // Use this for initialization
+    // Applies the controls chosen in the menu.
     void Start ()
     {
+        if (GameSettings.Instance.controlsType == ControlsType.Accelerometer)
+        {
+            SelectAcceleration();
+        }
+        else
+        {
+            SelectSimpleControls();
+        }
 	}
 	
 	// Update is called once per frame
