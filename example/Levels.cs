@@ -34,7 +34,6 @@ public static class Levels
         Host.levels["Menu"] = Menu;
         Host.levels["Game"] = Game;
         Menu();
-        Host.Frame();
     }
 
     static void Menu()
@@ -113,8 +112,7 @@ public static class Levels
         Button("simple", gameUI.controlsContainer, gameUI.SelectSimpleControls);
         Button("close", gameUI.controlsContainer, gameUI.CloseControlsChooser);
         var lever = Button("engine", hud, game.Engine);
-        game.keySprite = lever.AddComponent<UI2DSprite>();
-        game.keySprite.sprite2D = game.leverOff;
+        lever.AddComponent<UI2DSprite>().sprite2D = game.leverOff;
         lever.AddComponent<Lever>();
         var wheel = Add<UI2DSprite>("Wheel", hud);
         var rudder = wheel.gameObject.AddComponent<Rudder>();
@@ -156,6 +154,7 @@ public static class Levels
             game.checkpoints[i].transform.position = new Vector3(i * 20, 0, 50 * (i + 1));
         }
         game.ArrowPointer = Make("Arrow", null, false).transform;
+        game.ArrowPointer.position = new Vector3(0, 2, 0);
 
         var ground = Make("Ground", game.scene3D).AddComponent<Collider>();
         ground.size = new Vector3(200, 1, 200);

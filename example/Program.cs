@@ -16,6 +16,7 @@ public static class Program
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Levels.Start(Enum.Parse<GameType>(args.Length > 0 ? args[0] : "CollectedItem"), Enum.Parse<SpaceType>(args.Length > 1 ? args[1] : "space3D"),
             args.Contains("up"), args.Contains("waypoints"));
+        Host.Frame();
         Console.WriteLine(State());
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -47,6 +48,7 @@ public static class Program
                 if (button == null)
                     return "no button " + words[1] + " is shown";
                 button.onClick();
+                Host.Frame();
                 break;
             case "wait":
                 Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture));

@@ -279,8 +279,8 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
-            foreach (var o in objects) o.destroyed = true;
-            objects.Clear(); doomed.Clear(); routines.Clear(); levels.Clear(); printed.Clear(); touching.Clear();
+            foreach (var o in objects.ToList()) Kill(o);
+            doomed.Clear(); routines.Clear(); levels.Clear(); printed.Clear(); touching.Clear();
             PlayerPrefs.ints.Clear();
             loading = null;
             Time.timeScale = 1;
