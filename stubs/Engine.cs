@@ -370,7 +370,7 @@ namespace UnityEngine
             if (m != null) m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { value }, null);
         }
 
-        static List<MonoBehaviour> Behaviours() { return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList(); }
+        static MonoBehaviour[] Behaviours() { return Object.FindObjectsOfType<MonoBehaviour>(); }
         static bool Live(MonoBehaviour b) { return b.enabled && b.gameObject.activeInHierarchy; }
         static GameObject Root(GameObject o) { return o.transform.parent == null ? o : Root(o.transform.parent.gameObject); }
 
