@@ -62,7 +62,7 @@ public static class Levels
         game.gameType = gameType;
         game.spaceType = spaceType;
         game.isOneCarController = spaceType == 0;
-        game.isIncraseTimer = countUp || gameType == GameType.Checkpoints;
+        game.isIncraseTimer = countUp;
         game.debugModeWaypoint = debugWaypoints;
         game.timeToGameOver = 60;
         game.isCountdown = true;

@@ -12,7 +12,7 @@ public class PickUpItem : MonoBehaviour
     public bool isRotate;
     public bool isMoved;
     public float speed;
-    private Vector3 direction;
+    private Vector3 direction = Vector3.up;
 
     // Use this for initialization
     void Start ()
@@ -46,7 +46,7 @@ public class PickUpItem : MonoBehaviour
             if (isMoved)
             {
                 // Bobs between world heights 1.3 and 1.8, reversing at each bound. Inside the band
-                // the last direction is kept.
+                // the last direction is kept, up at first.
                 if (transform.position.y <= 1.3)
                 {
                     direction = Vector3.up;

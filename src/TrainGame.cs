@@ -277,6 +277,7 @@ public class TrainGame : MonoBehaviour
         else if (gameType == GameType.LimitedFuel)
         {
             currentDistance = 0;
+            fuelValue = 1;
 
             distanceContainer.SetActive(true);
             collectedItemContainer.SetActive(false);
@@ -286,6 +287,8 @@ public class TrainGame : MonoBehaviour
         else if (gameType == GameType.Checkpoints)
         {
             nextCheckpointIndex = 0;
+            coutCheckPoints = 0;
+            timeInSeconds = isIncraseTimer ? 0 : timeToGameOver;
             if (checkpoints.Length > 0)
             {
                 nextCheckpoint = checkpoints[nextCheckpointIndex];

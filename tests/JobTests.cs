@@ -190,12 +190,12 @@ public class JobTests
     {
         Game(GameType.Checkpoints, SpaceType.space3D);
         Run("tap load", "wait 5.5");
-        Assert.Equal("2", Text("Score"));
+        Assert.Equal("57", Text("Score"));
         Run("checkpoint 0", "checkpoint 1", "checkpoint 2");
-        Assert.Equal("2", Text("Best"));
-        Run("tap again", "wait 5", "tap load", "wait 4", "checkpoint 0", "checkpoint 1", "checkpoint 2");
-        Assert.Equal("2", Text("Best"));
-        Assert.Equal(2, PlayerPrefs.GetInt("Best Checkpoints"));
+        Assert.Equal("57", Text("Best"));
+        Run("tap again", "wait 5", "tap load", "wait 8", "checkpoint 0", "checkpoint 1", "checkpoint 2");
+        Assert.Equal("57", Text("Best"));
+        Assert.Equal(57, PlayerPrefs.GetInt("Best Checkpoints"));
     }
 
     [Fact]
