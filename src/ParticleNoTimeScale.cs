@@ -7,8 +7,8 @@ public class ParticleNoTimeScale : MonoBehaviour
 
     void Awake()
     {
-        particle = GetComponent<ParticleSystem>() as ParticleSystem;
-        psRenderer = GetComponent<ParticleSystemRenderer>() as ParticleSystemRenderer;        
+        particle = GetComponent<ParticleSystem>();
+        psRenderer = GetComponent<ParticleSystemRenderer>();        
         psRenderer.sortingOrder = 1;
     }
     /// <summary>
