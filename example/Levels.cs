@@ -61,7 +61,7 @@ public static class Levels
         var game = Add<TrainGame>("TrainGame");
         game.gameType = gameType;
         game.spaceType = spaceType;
-        game.isOneCarController = spaceType == 0;
+        game.isOneCarController = spaceType == SpaceType.space2D;
         game.isIncraseTimer = countUp;
         game.debugModeWaypoint = debugWaypoints;
         game.timeToGameOver = 60;

@@ -15,9 +15,9 @@ public class Rudder : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        // Runs for the zero-valued space type and for mixed mode. The wheel sprite turns opposite
-        // to the front wheel's steer angle at twice that angle, eased by smooth.
-        if (GS.spaceType == 0 || GS.spaceType == SpaceType.space2D_and_space3D)
+        // Runs for the cabin view and for mixed mode. The wheel sprite turns opposite to the front
+        // wheel's steer angle at twice that angle, eased by smooth.
+        if (GS.spaceType == SpaceType.space2D || GS.spaceType == SpaceType.space2D_and_space3D)
         {
             if (GS.isOneCarController)
             {

@@ -1,5 +1,5 @@
 /// <summary>
-/// space2D is the cabin view, the zero value that TrainGame and Rudder compare with.
+/// space2D is the cabin view.
 /// </summary>
 public enum SpaceType
 {

@@ -137,7 +137,7 @@ public class TrainGame : MonoBehaviour
                         car.SetActive(true);
                     }
 
-                    if (spaceType == 0)
+                    if (spaceType == SpaceType.space2D)
                     {
                         Time.timeScale = 1;
 
@@ -307,11 +307,11 @@ public class TrainGame : MonoBehaviour
 
     /// <summary>
     /// index selects the same slot in viewsCarInside and carModels, so both arrays must share one
-    /// order. In the zero-valued space type, isStart stays false until Engine.
+    /// order. In the cabin view, isStart stays false until Engine.
     /// </summary>
     public void Open(int index)
     {
-        if (spaceType == 0)
+        if (spaceType == SpaceType.space2D)
         {
             carInside = viewsCarInside[index];
             carInside.SetActive(true);
@@ -502,12 +502,12 @@ public class TrainGame : MonoBehaviour
     }
 
     /// <summary>
-    /// Any mode other than the zero-valued one switches to Fixed, which culls all but layers 0 and
-    /// 12 (mask 4097). SmoothFollow adds layer 10 (mask 5121) and hides the interior.
+    /// From any other mode it switches to Fixed, which culls all but layers 0 and 12 (mask 4097).
+    /// From Fixed it switches to SmoothFollow, which adds layer 10 (mask 5121) and hides the interior.
     /// </summary>
     public void ChengeCameraState()
     {
-        if (vehicleCamera.mode != 0)
+        if (vehicleCamera.mode != EVP.VehicleCameraController.Mode.Fixed)
         {
             vehicleCamera.mode = EVP.VehicleCameraController.Mode.Fixed;
             Camera.main.cullingMask = (int)(Mathf.Pow(2, 12) + 1);
