@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PickUpItem : MonoBehaviour
 {
-    private TrainGame GS;
+    private TrainGame trainGame;
     public PickUpItemsSpawn ItemSpawn;
     public SpriteRenderer itemSprite;
     public Sprite[] pickUpItemViews;
@@ -17,13 +17,13 @@ public class PickUpItem : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        GS = TrainGame.Instance;
+        trainGame = TrainGame.Instance;
         RandomPickUpItem();
 	}
 
     void Update ()
     {
-        if (GS.isStart)
+        if (trainGame.isStart)
         {
             AnimationSprite2d();
         }     
@@ -73,16 +73,16 @@ public class PickUpItem : MonoBehaviour
     {
         if (col.CompareTag("Player"))
         {
-            if (GS.gameType != GameType.CollectedItem)
+            if (trainGame.gameType != GameType.CollectedItem)
             {
-                GS.IncraseFuelValue();
+                trainGame.IncraseFuelValue();
             }
             else
             {
-                GS.IncraseCountPickUpItems();
+                trainGame.IncraseCountPickUpItems();
             }
 
-            AudioPlayer.Instance.PlaySound(GS.pickUpItemSound);
+            AudioPlayer.Instance.PlaySound(trainGame.pickUpItemSound);
             ItemSpawn.SetTimer();
             gameObject.SetActive(false);
         }
