@@ -33,7 +33,7 @@ public class TrainGame : MonoBehaviour
     public GameObject[] checkpoints;
     public GameObject nextCheckpoint;
     public int nextCheckpointIndex;
-    private int coutCheckPoints;
+    private int countCheckPoints;
 
     public Transform ArrowPointer;
     public UILabel distanceLabel;
@@ -287,7 +287,7 @@ public class TrainGame : MonoBehaviour
         else if (gameType == GameType.Checkpoints)
         {
             nextCheckpointIndex = 0;
-            coutCheckPoints = 0;
+            countCheckPoints = 0;
             timeInSeconds = isIncraseTimer ? 0 : timeToGameOver;
             if (checkpoints.Length > 0)
             {
@@ -456,7 +456,7 @@ public class TrainGame : MonoBehaviour
 
     /// <summary>
     /// Only the expected checkpoint counts, so they must be passed in order. The last one ends the
-    /// game. coutCheckPoints counts advances only, so 5 checkpoints give 4.
+    /// game. countCheckPoints counts advances only, so 5 checkpoints give 4.
     /// </summary>
     public void NextCheckpoint(GameObject currentCheckpoint)
     {
@@ -468,7 +468,7 @@ public class TrainGame : MonoBehaviour
                 nextCheckpoint = checkpoints[nextCheckpointIndex];
                 currentCheckpoint.SetActive(false);
                 nextCheckpoint.SetActive(true);
-                coutCheckPoints++;
+                countCheckPoints++;
             }
             else
                 if (nextCheckpointIndex == checkpoints.Length - 1)
@@ -620,7 +620,7 @@ public class TrainGame : MonoBehaviour
         }
         else if (gameType == GameType.Checkpoints)
         {
-            RewardedVideoController.Instance.AddCurrency(coutCheckPoints * 100);
+            RewardedVideoController.Instance.AddCurrency(countCheckPoints * 100);
 
         }
     }
