@@ -76,8 +76,7 @@ public class GameUIController : MonoBehaviour
     /// </summary>
     public void UpdateSpeedometer(float value)
     {
-        float _normalizeSpeed = Mathf.Clamp(speedometerAngles.x - (value * 3), speedometerAngles.y, speedometerAngles.x);
-        speedometerRotation.z = _normalizeSpeed;
+        speedometerRotation.z = Mathf.Clamp(speedometerAngles.x - (value * 3), speedometerAngles.y, speedometerAngles.x);
         speedometerSprite.localRotation = Quaternion.Euler(speedometerRotation);
     }
 
